@@ -87,7 +87,7 @@ public static class Commands
         var army = ArmyMissionsGenerator.instance;
         output.WriteLine($"player {game.Player.transform.position} speed {game.Player.GetComponent<Rigidbody>().velocity.magnitude:F1}"
             + $" fuel {controls.Fuel:F1}/{controls.FuelMax} hp {stats.HP:F0}/{stats.Max_HP} rockets {shooting.MaxAmmo - shooting.CurrentSource}"
-            + $" convoy {army.CorovanVehicles.Count} choppers {army.VehicleChoppers.Count(c => c.GetComponent<Stats>().HP > 0)}"
+            + $" convoy {army.CorovanVehicles.Count} choppers {army.VehicleChoppers.Count(c => c != null && c.GetComponent<Stats>().HP > 0)}"
             + $" mission {game.missionState} timescale {Time.timeScale} target {(game.AutoAimTarget != null ? game.AutoAimTarget.name : "none")}");
     }
 
