@@ -83,7 +83,8 @@ public static class Scenes
     static void BuildGame()
     {
         canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
-        Box(Thing("Ground", new Vector3(0, -0.5f, 0)), new Vector3(4000, 1, 4000));
+        // Thick, as terrain is solid below its surface.
+        Box(Thing("Ground", new Vector3(0, -50, 0)), new Vector3(4000, 100, 4000));
 
         // The player on the helipad, facing the convoy's route.
         var player = Thing("Player", new Vector3(0, 1, 0), null, typeof(Rigidbody), typeof(Stats), typeof(ChopperControls), typeof(Shooting));
@@ -120,7 +121,8 @@ public static class Scenes
         var models = new GameObject[6];
         for (int i = 0; i < models.Length; i++)
         {
-            models[i] = Thing("Helicopter" + i, Vector3.zero, player.transform, typeof(Rigidbody), typeof(HelicopterAutoRotation));
+            // Beside the limits, whose local rotations HelicopterAutoRotation reads as its own.
+            models[i] = Thing("Helicopter" + i, Vector3.zero, controls.QuaternionsParent, typeof(Rigidbody), typeof(HelicopterAutoRotation));
             Thing("Rotor", new Vector3(0, 1, 0), models[i].transform, typeof(ChopperRotorAutoRotation));
         }
 
