@@ -64,8 +64,12 @@ public static class Commands
             return;
         }
         object[] args = method.GetParameters().Select((p, i) => Convert.ChangeType(words[2 + i], p.ParameterType, Invariant)).ToArray();
-        // A click is handled inside a frame, after the frame's Starts.
-        Engine.RunFrame(() => method.Invoke(target, args));
+        // A click is handled inside a frame, after the frame's Starts; its error is logged, as the engine does.
+        Engine.RunFrame(() =>
+        {
+            try { method.Invoke(target, args); }
+            catch (TargetInvocationException e) { output.WriteLine("error in " + words[1] + ": " + e.InnerException.Message); }
+        });
     }
 
     static void Show(TextWriter output)
