@@ -39,7 +39,7 @@ public static class Commands
         }
     }
 
-    public static void Wait(float seconds)
+    static void Wait(float seconds)
     {
         for (int i = 0; i < Math.Round(seconds / Engine.FrameTime); i++)
         {
