@@ -69,8 +69,7 @@ namespace UnityEngine
     {
         internal static HashSet<(BoxCollider, BoxCollider)> touching = new HashSet<(BoxCollider, BoxCollider)>();
 
-        static List<BoxCollider> Boxes() => Engine.Live().Where(g => g.activeInHierarchy)
-            .SelectMany(g => g.components.OfType<BoxCollider>()).Where(b => b.enabled).ToList();
+        static List<BoxCollider> Boxes() => Engine.Active<BoxCollider>().Where(b => b.enabled).ToList();
 
         /// <summary>The nearest solid (non-trigger) box in the mask, leaving out any the ray starts in.</summary>
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance, int layerMask)
@@ -111,9 +110,8 @@ namespace UnityEngine
         /// <summary>One fixed step: bodies and agents move, then trigger enter and exit messages go out.</summary>
         internal static void Step(float dt)
         {
-            List<GameObject> live = Engine.Live().Where(g => g.activeInHierarchy).ToList();
-            foreach (Rigidbody body in live.SelectMany(g => g.components.OfType<Rigidbody>()).ToList()) body.Step(dt);
-            foreach (NavMeshAgent agent in live.SelectMany(g => g.components.OfType<NavMeshAgent>()).ToList()) agent.Step(dt);
+            foreach (Rigidbody body in Engine.Active<Rigidbody>()) body.Step(dt);
+            foreach (NavMeshAgent agent in Engine.Active<NavMeshAgent>()) agent.Step(dt);
             List<BoxCollider> boxes = Boxes();
             var now = new HashSet<(BoxCollider, BoxCollider)>();
             for (int i = 0; i < boxes.Count; i++)
