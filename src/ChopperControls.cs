@@ -80,12 +80,12 @@ public class ChopperControls : MonoBehaviour
 
         if (OnTheHelipad == true)
         {
-            sliderValue = 0;
+            sliderValueBeforeDeadZone = 0;
         }
         else
         {
             // Lerp smooths the slider so thrust and tilt ramp in rather than jump; on the helipad
-            // this value is left as it was.
+            // it is zero, so there is no thrust or tilt there.
             sliderValueBeforeDeadZone = Mathf.Lerp(sliderValueBeforeDeadZone, slider.value, Time.deltaTime);
         }
 

@@ -49,9 +49,7 @@ public class Shooting : MonoBehaviour
         //if find a target - change rotation
         for (int i = 0; i < ArmyMissionsGenerator.instance.CorovanVehicles.Count; i++)
         {
-            // Convoy vehicles are measured from the camera but enemy choppers from the helicopter,
-            // so the two scores use different origins.
-            temp = Quaternion.Dot(AimForward, Quaternion.LookRotation(ArmyMissionsGenerator.instance.CorovanVehicles[i].position - cam.transform.position));
+            temp = Quaternion.Dot(AimForward, Quaternion.LookRotation(ArmyMissionsGenerator.instance.CorovanVehicles[i].position - transform.position));
             if (temp > BestAimMatch)
             {
                 AutoAimTarget = ArmyMissionsGenerator.instance.CorovanVehicles[i];

@@ -155,7 +155,8 @@ public class MissionTests : GameTest
         TakeOff();
         Assert.False(Controls.OnTheHelipad);
         Assert.False(Menu.EnterBaseButton.activeSelf);
-        Do("axis Vertical -1", "wait 3", "axis Vertical 0");
+        // Flown in low from behind, the helipad stops the slider's thrust.
+        Do("slider -11", "wait 2", "slider 0", "wait 4", "axis Vertical -1", "wait 1.5", "axis Vertical 0", "slider 8", "wait 6", "slider 0");
         Assert.True(Controls.OnTheHelipad);
         Assert.True(Menu.EnterBaseButton.activeSelf);
 
