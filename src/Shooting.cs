@@ -106,12 +106,11 @@ public class Shooting : MonoBehaviour
     /// </summary>
     public void FindTargetForAutoAim()
     {
-        Quaternion RocketDirection;
         RaycastHit hit;
         Ray ray = new Ray(transform.position, aimingPoint.transform.position - transform.position);
         if (Physics.Raycast(ray, out hit, 210, NotPlayer))
         {
-            RocketDirection = CheckAutoAim(Quaternion.LookRotation(hit.point - transform.position));
+            CheckAutoAim(Quaternion.LookRotation(hit.point - transform.position));
         }
     }
     public void BTN_Shoot()
@@ -163,7 +162,7 @@ public class Shooting : MonoBehaviour
         if (ReadyToShoot)
         {  //if in cd
             Source = RocketSources[CurrentSource % RocketSources.Length];
-            Rocket = Instantiate(RocketPrefab, Source.transform.position, rotat) as GameObject;
+            Rocket = Instantiate(RocketPrefab, Source.transform.position, rotat);
             Rocket.GetComponent<Missile>().Damage = Damage;
             CurrentSource++;
             ReadyToShoot = false;
