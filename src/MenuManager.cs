@@ -462,7 +462,6 @@ public class MenuManager : MonoBehaviour
 
     public void BTN_BuyHelicopter()
     {
-        string key = "helicopterbought_" + SelectedHelicopter;
         if (HelicoptersCost[SelectedHelicopter] <= money)
         {
             PlayerPrefs.SetInt("helicopterbought_" + SelectedHelicopter, 1);
